@@ -284,7 +284,7 @@ namespace HutongGames.PlayMaker.Actions
                 storeHitObject.Value = hitInfo.collider.gameObject;
                 storeHitPoint.Value = hitInfo.point;
                 storeHitNormal.Value = hitInfo.normal;
-                storeHitDistance.Value = hitInfo.fraction;
+                storeHitDistance.Value = hitInfo.distance;
             }
 
             // Ledge rule: a miss counts only while the controller reports ground below. This keeps
