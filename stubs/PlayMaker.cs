@@ -193,20 +193,18 @@ namespace HutongGames.PlayMaker
 		}
 	}
 
-	public class FsmState
+	internal class FsmState
 	{
+		internal readonly string name;
+		internal readonly FsmStateAction[] actions;
 		internal readonly Dictionary<string, string> transitions = new Dictionary<string, string>();
 		internal bool loaded;
 
 		internal FsmState(string name, FsmStateAction[] actions)
 		{
-			this.Name = name;
-			this.Actions = actions;
+			this.name = name;
+			this.actions = actions;
 		}
-
-		public string Name { get; private set; }
-
-		public FsmStateAction[] Actions { get; private set; }
 	}
 
 	public class Fsm
@@ -225,16 +223,16 @@ namespace HutongGames.PlayMaker
 
 		public string ActiveStateName
 		{
-			get { return this.activeState == null ? null : this.activeState.Name; }
+			get { return this.activeState == null ? null : this.activeState.name; }
 		}
 
-		public FsmState AddState(string name, params FsmStateAction[] actions)
+		public void AddState(string name, params FsmStateAction[] actions)
 		{
 			foreach (FsmStateAction action in actions)
 			{
 				action.Fsm = this;
 			}
-			return this.states[name] = new FsmState(name, actions);
+			this.states[name] = new FsmState(name, actions);
 		}
 
 		public void AddTransition(string fromState, string eventName, string toState)
@@ -250,7 +248,7 @@ namespace HutongGames.PlayMaker
 		public void Update()
 		{
 			int at = this.switches;
-			foreach (FsmStateAction action in this.activeState.Actions)
+			foreach (FsmStateAction action in this.activeState.actions)
 			{
 				if (!action.Finished)
 				{
@@ -289,16 +287,16 @@ namespace HutongGames.PlayMaker
 			if (!state.loaded)
 			{
 				state.loaded = true;
-				foreach (FsmStateAction action in state.Actions)
+				foreach (FsmStateAction action in state.actions)
 				{
 					FillNullVariables(action);
 				}
 			}
-			foreach (FsmStateAction action in state.Actions)
+			foreach (FsmStateAction action in state.actions)
 			{
 				action.Finished = false;
 			}
-			foreach (FsmStateAction action in state.Actions)
+			foreach (FsmStateAction action in state.actions)
 			{
 				action.OnEnter();
 				if (this.switches != at)
