@@ -51,7 +51,6 @@ public static class Program
 		smartCamera.target = player;
 		smartCamera.wiggleX = 0.5f;
 		smartCamera.wiggleY = 1f;
-		smartCamera.wiggleZ = 20f;
 		smartCamera.smoothing = 0.3f;
 
 		// Start reaches every component before the first frame, and the FSMs enter their start states.
@@ -100,7 +99,6 @@ public static class Program
 		patrol.DirectionX = directionX;
 		patrol.direction = new Vector2(directionX, -1f);
 		patrol.distance = 1f;
-		patrol.tolerance = 0.001f;
 		patrol.layerMask = new FsmInt[] { GroundLayer };
 		patrol.switchDirectionEvent = new FsmEvent("switch direction");
 		return patrol;

@@ -24,13 +24,21 @@ namespace HutongGames.PlayMaker.Actions
 		{
 			Convert();
 		}
+
+		public override void OnUpdate()
+		{
+			Convert();
+		}
 		
 		void Convert()
 		{
 			// The implicit Vector3-to-Vector2 conversion keeps x and y and drops z.
 			storeVector2.Value = vector3Variable.Value;
-			// Converts once and finishes.
-			Finish();
+			// Converts once and finishes, unless everyFrame repeats it in OnUpdate.
+			if (!everyFrame)
+			{
+				Finish();
+			}
 		}
 		
 

@@ -87,8 +87,14 @@ namespace HutongGames.PlayMaker.Actions
 
             
 
-            // Gravity only ever adds to velocity.y here. At -25 and 60 fps that is about -0.42 per
-            // frame.
+            // Ground or ceiling contact in the last Move stops the fall, so velocity.y does not
+            // pile up.
+            if (controller.collisions.above || controller.collisions.below)
+            {
+                velocity.y = 0;
+            }
+
+            // Gravity adds to velocity.y. At -25 and 60 fps that is about -0.42 per frame.
             velocity.y += gravity.Value * Time.deltaTime;
             // Move receives this frame's displacement, which is velocity scaled by deltaTime.
             controller.Move(velocity * Time.deltaTime, input, false);

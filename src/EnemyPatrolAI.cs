@@ -26,7 +26,7 @@ namespace HutongGames.PlayMaker.Actions
         [Tooltip("By checking this, the enemy will ignore the ground raycast and fall off edges")]
         public FsmBool dontCheckEdge;
 
-        [Tooltip("Keep tolerance at 0 to .03. Tolerance is the float varible between current and previous position")]
+        [Tooltip("Keep tolerance at 0 to .03. Tolerance is the float varible between current and intended position")]
         public FsmFloat tolerance;
 
         /// <summary>
@@ -195,22 +195,23 @@ namespace HutongGames.PlayMaker.Actions
             float targetVelocityX = input.x * moveSpeed.Value;
             velocity.x = Mathf.SmoothDamp(velocity.x, targetVelocityX, ref velocityXSmoothing, (controller.collisions.below) ? accelerationTimeGrounded : accelerationTimeAirborne);
 
-            // If x moved no more than tolerance since the last frame, the enemy counts as blocked.
-            // The step size depends on frame rate: at moveSpeed 6 and 60 fps it is 0.1, above the
-            // 0.03 default.
-            if (Mathf.Abs (currentPosition - previousPosition) <= tolerance.Value)  
+            // Ground or ceiling contact in the last Move stops the fall, so velocity.y does not
+            // pile up.
+            if (controller.collisions.above || controller.collisions.below)
             {
-                flipDirection();
+                velocity.y = 0;
             }
-
-            
 
             velocity.y += gravity.Value * Time.deltaTime;
             controller.Move(velocity * Time.deltaTime, input, false);
             
-            
-            // currentPosition was sampled before this frame's Move. The stall test therefore
-            // measures the displacement produced by the previous frame's Move.
+            // If the controller cut this frame's step short by more than tolerance, a wall blocks the
+            // enemy. A full step at moveSpeed 6 and 60 fps is 0.1, above the 0.03 default.
+            if (Mathf.Abs (currentPosition + velocity.x * Time.deltaTime - go.transform.position.x) > tolerance.Value)
+            {
+                flipDirection();
+            }
+
             previousPosition = currentPosition;
 
             

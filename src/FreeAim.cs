@@ -56,7 +56,14 @@ namespace HutongGames.PlayMaker.Actions
 
 		public override void OnEnter()
 		{
-            DoLookAtMouse();
+            if (clamp)
+            {
+                DoLookAtMouse();
+            }
+            else
+            {
+                DoLookAtMouseNoClamp();
+            }
 
 			if (!everyFrame)
 			{

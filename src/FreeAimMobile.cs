@@ -58,7 +58,14 @@ namespace HutongGames.PlayMaker.Actions
 
 		public override void OnEnter()
 		{
-            DoLookAtMouse();
+            if (clamp)
+            {
+                DoLookAtMouse();
+            }
+            else
+            {
+                DoLookAtMouseNoClamp();
+            }
 
 			if (!everyFrame)
 			{

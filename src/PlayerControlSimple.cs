@@ -117,7 +117,7 @@ namespace HutongGames.PlayMaker.Actions
 	        }
 
             //doublejump code
-            if (Input.GetButtonDown ("Jump") && firstJump && !controller.collisions.below) 
+            if (Input.GetButtonDown ("Jump") && firstJump && doubleJump && !controller.collisions.below) 
 			{
 				// A press on the ground-jump frame cannot reach here, because below is still true
 				// then.

@@ -8,7 +8,8 @@ public class SmartCamera : MonoBehaviour
 		{
 			return;
 		}
-		// The initial goal keeps the camera's own depth.
+		// The initial goal keeps the camera's own depth, and z follows the target at that distance.
+		this.depth = base.transform.position.z - this.target.transform.position.z;
 		this.position = new Vector3(this.target.transform.position.x, this.target.transform.position.y, base.transform.position.z);
 	}
 
@@ -18,7 +19,7 @@ public class SmartCamera : MonoBehaviour
 		{
 			float distanceX = Mathf.Abs(this.target.transform.position.x - base.transform.position.x);
 			float distanceY = Mathf.Abs(this.target.transform.position.y - base.transform.position.y);
-			float distanceZ = Mathf.Abs(this.target.transform.position.z - base.transform.position.z);
+			float distanceZ = Mathf.Abs(this.target.transform.position.z + this.depth - base.transform.position.z);
 			// An axis retargets only once the gap reaches its wiggle, so a wiggle of 0 follows
 			// every step; otherwise the goal keeps its last value.
 			if (distanceX >= this.wiggleX)
@@ -31,7 +32,7 @@ public class SmartCamera : MonoBehaviour
 			}
 			if (distanceZ >= this.wiggleZ)
 			{
-				this.position.z = this.target.transform.position.z;
+				this.position.z = this.target.transform.position.z + this.depth;
 			}
 			if (this.limitCamera)
 			{
@@ -71,6 +72,8 @@ public class SmartCamera : MonoBehaviour
 	public float smoothing = 0.5f;
 
 	private Vector3 position;
+
+	private float depth;
 
 	private Vector3 velocity = Vector3.zero;
 }

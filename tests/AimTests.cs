@@ -93,6 +93,13 @@ public class AimTests : HostTest
 		MouseAt(30f);
 		Step(Enter(this.gun, action));
 		this.AssertRotation(0f, 30f);
+
+		// Unclamped, a single aim on entering the state is free too.
+		action.clamp = false;
+		action.everyFrame = false;
+		MouseAt(90f);
+		Enter(this.gun, action);
+		this.AssertRotation(0f, 90f);
 	}
 
 	// Clamped, z stays between min -10 and max 60; free, it follows the mouse; inverted, the bands
@@ -131,6 +138,13 @@ public class AimTests : HostTest
 		Step(fsm);
 		this.AssertRotation(180f, 0f);
 		Assert.Equal(0f, Input.GetAxisRaw("VerticalFire"));
+
+		// Unclamped, a single aim on entering the state is free too.
+		action.clamp = false;
+		action.everyFrame = false;
+		FireAxes(0f, 1f);
+		Enter(this.gun, action);
+		this.AssertRotation(180f, 90f);
 	}
 
 	[Theory]

@@ -51,9 +51,19 @@ public class MovementTests : HostTest
 		EnemyAIPatrol action = new EnemyAIPatrol();
 		action.Reset();
 		action.DirectionX = -1f;
-		Step(Enter(enemy, action), 60);
+		Fsm fsm = Enter(enemy, action);
+		Step(fsm, 60);
 		Assert.InRange(enemy.transform.position.x, -6f, -4f);
 		Assert.Equal(0.5f, enemy.transform.position.y, 4);
+		AssertFallsFromRest(fsm, enemy, 68);
+	}
+
+	// Walked off the floor's left end, the enemy falls from rest: gravity did not pile up on the ground.
+	private static void AssertFallsFromRest(Fsm fsm, GameObject enemy, int frames)
+	{
+		Step(fsm, frames);
+		Assert.InRange(enemy.transform.position.x, -12f, -11.5f);
+		Assert.InRange(enemy.transform.position.y, -0.5f, 0.25f);
 	}
 
 	private static EnemyPatrolAI Patrol(float directionX)
@@ -63,7 +73,6 @@ public class MovementTests : HostTest
 		action.DirectionX = directionX;
 		action.direction = new Vector2(directionX, -1f);
 		action.distance = 1f;
-		action.tolerance = 0.001f;
 		action.layerMask = new FsmInt[] { GroundLayer };
 		action.switchDirectionEvent = new FsmEvent("switch");
 		return action;
@@ -77,6 +86,15 @@ public class MovementTests : HostTest
 		Step(fsm, 60);
 		Assert.InRange(enemy.transform.position.x, 1f, 3f);
 		Assert.Equal("State", fsm.ActiveStateName);
+	}
+
+	[Fact]
+	public void EnemyPatrolAIWithoutTheEdgeCheckFallsFromRest()
+	{
+		GameObject enemy = Mover(-3f, 0.5f);
+		EnemyPatrolAI action = Patrol(-1f);
+		action.dontCheckEdge = true;
+		AssertFallsFromRest(Enter(enemy, action, "switch"), enemy, 93);
 	}
 
 	[Fact]
@@ -225,5 +243,10 @@ public class MovementTests : HostTest
 		Input.SetButton("Jump", true);
 		Step(fsm, 20);
 		Assert.InRange(player.transform.position.y, 2.5f, 3.5f);
+		// doubleJump is off: a second press in the air keeps the ground jump's speed.
+		Input.SetButton("Jump", false);
+		Step(fsm);
+		Input.SetButton("Jump", true);
+		Assert.Equal((12.2474487f - 22f * 25f / 60f) / 60f, Rise(fsm, player), 4);
 	}
 }

@@ -16,6 +16,13 @@ public class ValueTests : HostTest
 		Assert.Equal(1f, action.storeVector2.Value.x);
 		Assert.Equal(2f, action.storeVector2.Value.y);
 		Assert.True(action.Finished);
+
+		// everyFrame keeps the stored vector up to date.
+		action.everyFrame = true;
+		Fsm fsm = Enter(new GameObject("Owner"), action);
+		action.vector3Variable.Value = new Vector3(4f, 5f, 6f);
+		Step(fsm);
+		Assert.Equal(new Vector2(4f, 5f), action.storeVector2.Value);
 	}
 
 	[Fact]
@@ -86,7 +93,6 @@ public class ValueTests : HostTest
 		go.transform.position = new Vector3(0f, 0f, -10f);
 		SmartCamera smartCamera = go.AddComponent<SmartCamera>();
 		smartCamera.target = target;
-		smartCamera.wiggleZ = 20f;
 		go.SendMessage("Start");
 		return smartCamera;
 	}
