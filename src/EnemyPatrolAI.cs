@@ -100,7 +100,6 @@ namespace HutongGames.PlayMaker.Actions
         public FsmBool debug;
 
         float currentPosition;
-        float previousPosition;
 
         // cached transform
         private Transform _trans;
@@ -212,7 +211,6 @@ namespace HutongGames.PlayMaker.Actions
                 flipDirection();
             }
 
-            previousPosition = currentPosition;
 
             
 
