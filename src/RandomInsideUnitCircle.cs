@@ -30,7 +30,7 @@ namespace HutongGames.PlayMaker.Actions
 
 		Transform transform;
 
-		Vector2 hitPoint;
+		Vector2 randomPoint;
 
 		public override void Reset()
 		{
@@ -74,10 +74,10 @@ namespace HutongGames.PlayMaker.Actions
 				circlePosition.y += transform.position.y;
 			}
 
-			hitPoint = circlePosition + Random.insideUnitCircle * Multiplier.Value;
-			storeVector2.Value = hitPoint;
+			randomPoint = circlePosition + Random.insideUnitCircle * Multiplier.Value;
+			storeVector2.Value = randomPoint;
 			// The Vector2 is widened to a Vector3 with z = 0.
-			storeVector3.Value = hitPoint;
+			storeVector3.Value = randomPoint;
 		}
 	}
 }

@@ -28,7 +28,7 @@ namespace HutongGames.PlayMaker.Actions
 
 		Transform transform;
 
-		Vector3 hitPoint;
+		Vector3 randomPoint;
 
 		public override void Reset()
 		{
@@ -48,7 +48,7 @@ namespace HutongGames.PlayMaker.Actions
 				transform = fromGo.transform;
 			}
 
-			DoRandomInsideUnitCircle();
+			DoRandomInsideUnitSphere();
 
 			if (!everyFrame)
 			{
@@ -58,24 +58,24 @@ namespace HutongGames.PlayMaker.Actions
 
 		public override void OnUpdate()
 		{
-			DoRandomInsideUnitCircle();
+			DoRandomInsideUnitSphere();
 		}
 
-		void DoRandomInsideUnitCircle()
+		void DoRandomInsideUnitSphere()
 		{
-			Vector3 circlePosition = fromPosition.Value;
+			Vector3 spherePosition = fromPosition.Value;
 
 			if (transform != null)
 			{
-				circlePosition.x += transform.position.x;
-				circlePosition.y += transform.position.y;
-				circlePosition.z += transform.position.z;
+				spherePosition.x += transform.position.x;
+				spherePosition.y += transform.position.y;
+				spherePosition.z += transform.position.z;
 			}
 
 			// With origin (1, 2, 0) and Multiplier 3, the point is never farther than 3 from the
 			// origin.
-			hitPoint = circlePosition + Random.insideUnitSphere * Multiplier.Value;
-			storeVector3.Value = hitPoint;
+			randomPoint = spherePosition + Random.insideUnitSphere * Multiplier.Value;
+			storeVector3.Value = randomPoint;
 		}
 	}
 }
