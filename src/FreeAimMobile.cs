@@ -60,11 +60,11 @@ namespace HutongGames.PlayMaker.Actions
 		{
             if (clamp)
             {
-                DoLookAtMouse();
+                DoLookAtStick();
             }
             else
             {
-                DoLookAtMouseNoClamp();
+                DoLookAtStickNoClamp();
             }
 
 			if (!everyFrame)
@@ -82,14 +82,14 @@ namespace HutongGames.PlayMaker.Actions
             
             if (clamp)
             {
-			DoLookAtMouse();
+			DoLookAtStick();
 
             }
 
             if (clamp == false)
             {
 
-                DoLookAtMouseNoClamp();
+                DoLookAtStickNoClamp();
             }
 			}
 			
@@ -101,7 +101,7 @@ namespace HutongGames.PlayMaker.Actions
 				CrossPlatformInputManager.SetAxisZero("VerticalFire");
 
 				dir = new Vector2(0, 0);
-				// go was assigned by the DoLookAtMouse call in OnEnter, and this branch relies on
+				// go was assigned by the DoLookAtStick call in OnEnter, and this branch relies on
 				// that. Yrotation is kept so the facing is preserved.
 				go.transform.localEulerAngles = new Vector3(0, Yrotation.Value, 0f);
 				
@@ -110,7 +110,7 @@ namespace HutongGames.PlayMaker.Actions
 
         }
 
-		void DoLookAtMouse()
+		void DoLookAtStick()
 		{
 			go = Fsm.GetOwnerDefaultTarget(gameObject);
 			if (go == null)
@@ -175,7 +175,7 @@ namespace HutongGames.PlayMaker.Actions
 
 		}
 
-		void DoLookAtMouseNoClamp()
+		void DoLookAtStickNoClamp()
 		{
 			go = Fsm.GetOwnerDefaultTarget(gameObject);
 			if (go == null)
