@@ -101,7 +101,7 @@ namespace HutongGames.PlayMaker.Actions
 				CrossPlatformInputManager.SetAxisZero("VerticalFire");
 
 				dir = new Vector2(0, 0);
-				// go was assigned by the DoLookAtStick call in OnEnter, and this branch relies on
+				// go was assigned by the aim call in OnEnter, clamped or not, and this branch relies on
 				// that. Yrotation is kept so the facing is preserved.
 				go.transform.localEulerAngles = new Vector3(0, Yrotation.Value, 0f);
 				
